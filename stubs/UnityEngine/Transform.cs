@@ -33,11 +33,6 @@ namespace UnityEngine
             get { return rotation * new Vector3(0f, 1f, 0f); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * new Vector3(1f, 0f, 0f); }
-        }
-
         // Setting the parent keeps the world position and rotation.
         public Transform parent
         {
