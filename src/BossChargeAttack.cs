@@ -83,7 +83,7 @@ public class BossChargeAttack : MonoBehaviour
         Rigidbody2D projectileRb = currentProjectile.GetComponent<Rigidbody2D>();
         if (projectileRb != null)
         {   
-            float newMass = Mathf.Lerp(projectileRb.mass,maxScale,chargeTime / randomCharge);
+            float newMass = Mathf.Lerp(minScale,maxScale,chargeTime / randomCharge);
             projectileRb.mass = newMass * 3;
         }
         // Check if the projectile is at the max charge

@@ -19,6 +19,7 @@ public class Cutscene : MonoBehaviour
     {   
         if(CutsceneStart && !CutsceneOngoing)
         {
+            CutsceneStart = false;
             StartCoroutine(ScaleCoroutine());
         }
     }

@@ -18,7 +18,7 @@ public class IamINVINCIBLE : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (!invincibleUsed)
+        if (!invincibleUsed && !invincibleActive)
         {
             InvincibleModeCheck();
         }

@@ -45,6 +45,7 @@ public class GameTests
         Play("aim -10 0", "press 0", "wait 1");
         GameObject shot = GameObject.FindWithTag("projectile");
         Assert.InRange(shot.transform.localScale.x, 2f, 2.5f);
+        Assert.InRange(shot.GetComponent<Rigidbody2D>().mass, 13f, 15f);
         Assert.True(level.gun.GetComponent<LineRenderer>().enabled);
         Assert.InRange(level.gun.bulletMeter, 79f, 81f);
         Assert.InRange(GameObject.Find("BulletMeter").GetComponent<Image>().fillAmount, 0.79f, 0.81f);
@@ -131,6 +132,7 @@ public class GameTests
         EnemyChargeBlast blast = level.enemy.GetComponentInChildren<EnemyChargeBlast>();
         Assert.True(level.enemy.GetComponent<EnemyAI>().TrackPlayer);
         Assert.True(blast.GetComponent<LineRenderer>().enabled);
+        Assert.InRange(GameObject.Find("EnemyBullet(Clone)").GetComponent<Rigidbody2D>().mass, 3f, 15f);
         Play("wait 4");
         Assert.True(GameObject.Find("EnemyBullet(Clone)").GetComponent<EnemyBullet>().firebulletCheck);
     }
@@ -167,12 +169,14 @@ public class GameTests
         Assert.Equal(0f, PlayerVelocity.magnitude);
         Play("wait 4");
         Assert.Equal(2f, level.boss.transform.localScale.x);
+        Assert.True(level.boss.GetComponent<BossChargeAttack>().enabled);
         Play("wait 5");
         Assert.True(level.mainCamera.enabled && level.boss.GetComponent<BossAI>().enabled);
         Vector3 start = level.boss.transform.position;
         Play("wait 5");
         Assert.NotEqual(start.x, level.boss.transform.position.x);
-        Assert.True(GameObject.Find("EnemyBullet(Clone)") != null || GameObject.Find("BossBlackHole(Clone)") != null);
+        GameObject shot = GameObject.Find("EnemyBullet(Clone)") ?? GameObject.Find("BossBlackHole(Clone)");
+        Assert.InRange(shot.GetComponent<Rigidbody2D>().mass, 3f, 15f);
     }
 
     [Fact]
@@ -256,10 +260,11 @@ public class GameTests
     [Fact]
     public void InvincibilityEndsThenCoolsDown()
     {
-        Play("type nat", "wait 20");
+        Play("type nat", "wait 1", "type nat", "wait 19");
         IamINVINCIBLE invincible = level.player.GetComponent<IamINVINCIBLE>();
         Assert.False(invincible.invincibleActive);
         Assert.Equal(1f, level.player.GetComponent<Rigidbody2D>().mass);
+        Assert.NotSame(invincible.InvincibleSprite, invincible.playerSprite.sprite);
         Assert.True(invincible.death.enabled);
         Play("type nat", "wait 4");
         Assert.False(invincible.invincibleActive);

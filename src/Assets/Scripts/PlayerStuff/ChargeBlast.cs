@@ -179,7 +179,7 @@ void Update()
             Rigidbody2D bullet = currentProjectile.GetComponent<Rigidbody2D>();
             if(bullet != null)
             {
-                float mass = Mathf.Lerp(bullet.mass, maxScale, chargeTime / (maxChargeTime));
+                float mass = Mathf.Lerp(minScale, maxScale, chargeTime / (maxChargeTime));
                 bullet.mass = mass * 6f;    
             }     
 

@@ -83,7 +83,7 @@ public class EnemyChargeBlast : MonoBehaviour
         Rigidbody2D bullet = currentProjectile.GetComponent<Rigidbody2D>();
         if(bullet != null)
         {
-            float mass = Mathf.Lerp(bullet.mass, maxScale, chargeTime / (randomCharge));
+            float mass = Mathf.Lerp(minScale, maxScale, chargeTime / (randomCharge));
             bullet.mass = mass * 3.0f;    
         }     
 
