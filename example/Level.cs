@@ -47,7 +47,7 @@ public class Level
         bossPull.boss = true;
         beamPrefab = Make("BEAM", prefabs, 0f, 0f);
         GameObject ray = Make("Beam", beamPrefab.transform, 0f, 0f);
-        Beammmmm beam = ray.AddComponent<Beammmmm>();
+        Beam beam = ray.AddComponent<Beam>();
         beam.BeamAnim = ray.AddComponent<Animator>();
         beam.box = Box(ray, 1.5f, true);
         beam.box.enabled = false;

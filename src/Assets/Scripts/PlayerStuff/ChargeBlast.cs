@@ -277,7 +277,7 @@ void Update()
             if(BEAMMode)
             {
                 BeamAnim.SetTrigger("Ready");
-                    currentProjectile.GetComponentInChildren<Beammmmm>().FIRE(decreaseValue);
+                    currentProjectile.GetComponentInChildren<Beam>().FIRE(decreaseValue);
             }
         }
     }

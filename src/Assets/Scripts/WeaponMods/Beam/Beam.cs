@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class Beammmmm : MonoBehaviour
+public class Beam : MonoBehaviour
 {
     public Animator BeamAnim;
     public GameObject player;
