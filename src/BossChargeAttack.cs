@@ -93,8 +93,8 @@ public class BossChargeAttack : MonoBehaviour
             return;
         }
             projectilePath.aim = true;
-            Vector3 Direction = (projectileSpawn.position - transform.position).normalized;
-            projectilePath.projectileDestination = projectileSpawn.position + Direction * chargeTime * 2;
+            Vector3 aimDirection = (projectileSpawn.position - transform.position).normalized;
+            projectilePath.projectileDestination = projectileSpawn.position + aimDirection * chargeTime * 2;
         }
 
     void FireE()

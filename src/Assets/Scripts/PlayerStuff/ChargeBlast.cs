@@ -50,11 +50,11 @@ public class ChargeBlast : MonoBehaviour
 void Update()
     {
         Vector2 playersp = player.velocity;
-        float        abc = Mathf.Round(playersp.magnitude * 10f) / 10f;
+        float speed = Mathf.Round(playersp.magnitude * 10f) / 10f;
 
         if (speedcounter != null)
         {
-            speedcounter.text = abc.ToString() + "m/s";
+            speedcounter.text = speed.ToString() + "m/s";
         }
 
         if(bulletMeter > 0)
@@ -217,8 +217,8 @@ void Update()
                 return;
             }
             projectilePath.aim = true;
-            Vector3 directionH = (projectileSpawn.position - transform.position).normalized;
-            projectilePath.projectileDestination = projectileSpawn.position + directionH * chargeTime * 2f;
+            Vector3 aimDirection = (projectileSpawn.position - transform.position).normalized;
+            projectilePath.projectileDestination = projectileSpawn.position + aimDirection * chargeTime * 2f;
         }
         
     }
@@ -234,21 +234,21 @@ void Update()
         Rigidbody2D bullet = currentProjectile.GetComponent<Rigidbody2D>();
         
 
-        Bullet projectiles = currentProjectile.GetComponent<Bullet>();
+        Bullet bulletScript = currentProjectile.GetComponent<Bullet>();
         currentProjectile.transform.parent = null;
 
-        if(projectiles != null)
+        if(bulletScript != null)
         {
-            projectiles.firebulletCheck = true;
+            bulletScript.firebulletCheck = true;
         }
 
-        if (bullet != null && projectiles != null)
+        if (bullet != null && bulletScript != null)
         {
             
         
            isProjectileSpawned = false;
            direction = (Vector2)projectileSpawn.up;
-           projectiles.DestroyBullet(decreaseValue);
+           bulletScript.DestroyBullet(decreaseValue);
            decreaseValue = 0f;
 
             if (mainFire)

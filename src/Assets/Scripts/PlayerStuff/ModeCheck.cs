@@ -7,7 +7,7 @@ public class ModeCheck : MonoBehaviour
     public Image modeIndicator;
     public Image augmentIndicator;
 
-    private Sprite og;
+    private Sprite originalSprite;
 
     public IamINVINCIBLE invincible;
 
@@ -15,7 +15,7 @@ public class ModeCheck : MonoBehaviour
 
     void Start()
     {
-        og = modeIndicator.sprite;
+        originalSprite = modeIndicator.sprite;
     }
     // Update is called once per frame
     void Update()
@@ -56,7 +56,7 @@ public class ModeCheck : MonoBehaviour
 
         if(invincible != null && !invincible.invincibleActive)
         {
-            modeIndicator.sprite = og;
+            modeIndicator.sprite = originalSprite;
         }
 
     }

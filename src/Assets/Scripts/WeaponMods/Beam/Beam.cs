@@ -67,15 +67,15 @@ public class Beam : MonoBehaviour
 
         if(player != null)
         {
-            ChargeBlast pewpew = player.GetComponent<ChargeBlast>();
-            pewpew.bulletMeter += decreaseValue;
-            if(pewpew.bulletMeter > 100f)
+            ChargeBlast chargeBlast = player.GetComponent<ChargeBlast>();
+            chargeBlast.bulletMeter += decreaseValue;
+            if(chargeBlast.bulletMeter > 100f)
             {
-                pewpew.bulletMeter = 100f;
+                chargeBlast.bulletMeter = 100f;
             }
-            pewpew.altFire = false;
-            pewpew.isProjectileSpawned = false;
-            pewpew.BEAMMode = false;
+            chargeBlast.altFire = false;
+            chargeBlast.isProjectileSpawned = false;
+            chargeBlast.BEAMMode = false;
 
         }
 

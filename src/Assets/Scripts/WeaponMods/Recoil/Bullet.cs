@@ -47,11 +47,11 @@ if (other.transform.parent?.parent?.gameObject.name.Contains("Boss") == true &&
         if (player != null)
         {
             // Accesses the ChargeBlast component on the player object and increases the bullet meter by the specified rechargeValue amount, ensuring that the meter does not exceed its maximum value.
-            ChargeBlast pewpew = player.GetComponent<ChargeBlast>();
-            if (pewpew != null)
+            ChargeBlast chargeBlast = player.GetComponent<ChargeBlast>();
+            if (chargeBlast != null)
             {
-                pewpew.bulletMeter += rechargeValue;
-                pewpew.bulletMeter = Mathf.Min(pewpew.bulletMeter, 100f);
+                chargeBlast.bulletMeter += rechargeValue;
+                chargeBlast.bulletMeter = Mathf.Min(chargeBlast.bulletMeter, 100f);
             }
         }
 
@@ -80,11 +80,11 @@ if (other.transform.parent?.parent?.gameObject.name.Contains("Boss") == true &&
 
             if(player != null)
             {
-                ChargeBlast pewpew = player.GetComponent<ChargeBlast>();
-                pewpew.bulletMeter += decreaseValue;
-                if(pewpew.bulletMeter > 100f)
+                ChargeBlast chargeBlast = player.GetComponent<ChargeBlast>();
+                chargeBlast.bulletMeter += decreaseValue;
+                if(chargeBlast.bulletMeter > 100f)
                 {
-                    pewpew.bulletMeter = 100f;
+                    chargeBlast.bulletMeter = 100f;
                 }
 
             }
