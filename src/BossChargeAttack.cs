@@ -83,8 +83,7 @@ public class BossChargeAttack : MonoBehaviour
         Rigidbody2D projectileRb = currentProjectile.GetComponent<Rigidbody2D>();
         if (projectileRb != null)
         {   
-            float newMass = Mathf.Lerp(minScale,maxScale,chargeTime / randomCharge);
-            projectileRb.mass = newMass * 3;
+            projectileRb.mass = scaleFactor * 3;
         }
         // Check if the projectile is at the max charge
         if (chargeTime >= randomCharge)

@@ -44,13 +44,12 @@ public class ChargeBlast : MonoBehaviour
     
     void Start()
     {
-        direction = (Vector2)projectileSpawn.up;
+        direction = projectileSpawn.up;
     }
 
 void Update()
     {
-        Vector2 playersp = player.velocity;
-        float speed = Mathf.Round(playersp.magnitude * 10f) / 10f;
+        float speed = Mathf.Round(player.velocity.magnitude * 10f) / 10f;
 
         if (speedcounter != null)
         {
@@ -179,8 +178,7 @@ void Update()
             Rigidbody2D bullet = currentProjectile.GetComponent<Rigidbody2D>();
             if(bullet != null)
             {
-                float mass = Mathf.Lerp(minScale, maxScale, chargeTime / (maxChargeTime));
-                bullet.mass = mass * 6f;    
+                bullet.mass = Mathf.Lerp(minScale, maxScale, chargeTime / (maxChargeTime)) * 6f;    
             }     
 
 
@@ -247,7 +245,7 @@ void Update()
             
         
            isProjectileSpawned = false;
-           direction = (Vector2)projectileSpawn.up;
+           direction = projectileSpawn.up;
            bulletScript.DestroyBullet(decreaseValue);
            decreaseValue = 0f;
 

@@ -38,10 +38,10 @@ public class EnemyChargeBlast : MonoBehaviour
     {
         if (player != null)
         {
-        enemyDirection = (Vector2)player.transform.position - (Vector2)transform.position;
+        enemyDirection = player.transform.position - transform.position;
         RaycastHit2D hit = Physics2D.Raycast(transform.position, enemyDirection.normalized, 5f, detectionLayer);
 
-        Debug.DrawRay(transform.position, (Vector3)(enemyDirection.normalized * 5), Color.blue);
+        Debug.DrawRay(transform.position, enemyDirection.normalized * 5, Color.blue);
       
         if (hit.collider != null && !isCharging)
         {
@@ -83,8 +83,7 @@ public class EnemyChargeBlast : MonoBehaviour
         Rigidbody2D bullet = currentProjectile.GetComponent<Rigidbody2D>();
         if(bullet != null)
         {
-            float mass = Mathf.Lerp(minScale, maxScale, chargeTime / (randomCharge));
-            bullet.mass = mass * 3.0f;    
+            bullet.mass = scale * 3.0f;    
         }     
 
         if(chargeTime >= randomCharge)
@@ -116,11 +115,11 @@ public class EnemyChargeBlast : MonoBehaviour
         
             if(!enemyAi.TrackPlayer)
             {
-                direction = (Vector2)(lastPlayerPosition - currentProjectile.transform.position);
+                direction = lastPlayerPosition - currentProjectile.transform.position;
             }
             else
             {
-                direction = (Vector2)player.transform.position - (Vector2)(currentProjectile.transform.position);
+                direction = player.transform.position - currentProjectile.transform.position;
             }
             direction = direction.normalized;
             bullet.AddForce(direction * chargeTime * bullet.mass * 4, ForceMode2D.Impulse);

@@ -18,8 +18,7 @@ public class PlayerMovement : MonoBehaviour
 
         if(horizontal != 0 || vertical != 0)
         {
-            Vector2 PLAYERmovement = new Vector2(horizontal, vertical);
-            rb.velocity = new Vector2(PLAYERmovement.x * speed, PLAYERmovement.y * speed);
+            rb.velocity = new Vector2(horizontal * speed, vertical * speed);
         }
     }
 }
