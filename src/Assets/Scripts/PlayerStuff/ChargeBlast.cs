@@ -147,7 +147,7 @@ void Update()
     {
 
 
-        if (isCharging && bulletMeter > 0 && bulletMeter <= 100)
+        if (isCharging && bulletMeter > 0 && bulletMeter <= maxBulletMeter)
         {
             if(altFire && blackHoleMode)
             {

@@ -14,6 +14,6 @@ public class BulletMeterUI : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        BulletMeterUIimage.fillAmount = (chargeblast.bulletMeter/100);
+        BulletMeterUIimage.fillAmount = (chargeblast.bulletMeter/chargeblast.maxBulletMeter);
     }
 }

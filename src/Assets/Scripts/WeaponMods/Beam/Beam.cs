@@ -69,9 +69,9 @@ public class Beam : MonoBehaviour
         {
             ChargeBlast chargeBlast = player.GetComponent<ChargeBlast>();
             chargeBlast.bulletMeter += decreaseValue;
-            if(chargeBlast.bulletMeter > 100f)
+            if(chargeBlast.bulletMeter > chargeBlast.maxBulletMeter)
             {
-                chargeBlast.bulletMeter = 100f;
+                chargeBlast.bulletMeter = chargeBlast.maxBulletMeter;
             }
             chargeBlast.altFire = false;
             chargeBlast.isProjectileSpawned = false;

@@ -51,7 +51,7 @@ if (other.transform.parent?.parent?.gameObject.name.Contains("Boss") == true &&
             if (chargeBlast != null)
             {
                 chargeBlast.bulletMeter += rechargeValue;
-                chargeBlast.bulletMeter = Mathf.Min(chargeBlast.bulletMeter, 100f);
+                chargeBlast.bulletMeter = Mathf.Min(chargeBlast.bulletMeter, chargeBlast.maxBulletMeter);
             }
         }
 
@@ -82,9 +82,9 @@ if (other.transform.parent?.parent?.gameObject.name.Contains("Boss") == true &&
             {
                 ChargeBlast chargeBlast = player.GetComponent<ChargeBlast>();
                 chargeBlast.bulletMeter += decreaseValue;
-                if(chargeBlast.bulletMeter > 100f)
+                if(chargeBlast.bulletMeter > chargeBlast.maxBulletMeter)
                 {
-                    chargeBlast.bulletMeter = 100f;
+                    chargeBlast.bulletMeter = chargeBlast.maxBulletMeter;
                 }
 
             }
